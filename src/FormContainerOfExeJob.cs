@@ -69,6 +69,8 @@ namespace WinAutomation.Actions.Runtime
 		/// </summary>
 		private void Job_JobCompleted(RunResult runResult)
 		{
+			// The job completes on its own thread, so the completion is handed to the form's thread.
+			if (InvokeRequired) { BeginInvoke(new Job_JobCompletedDelegate(Job_JobCompleted), runResult); return; }
 			Environment.ExitCode = CompiledJob.ExitCode;
 			if (runResult.RunStatus == RunStatus.Failed && CompiledJob.ExitCode == 0)
 				Environment.ExitCode = 1;
