@@ -93,6 +93,7 @@ namespace WinAutomation.Actions.Runtime
 				foreach (Variant application in _Variables["commandlinearguments"])
 				{
 					_Variables["application"] = Variant.CreateVariant(application);;
+					_Variables["argument"] = new TextVariant();
 					if(JobStopRequestReceived) throw new JobStoppedAbruptlyException();
 					tries = 0;
 					OnEnteringStep(nameOfFunctionUnderExecution="RunApplication",currentActionOfJobFunction=3,"Split Text");
@@ -159,7 +160,7 @@ namespace WinAutomation.Actions.Runtime
 					if(JobStopRequestReceived) throw new JobStoppedAbruptlyException();
 					// Only when more than one piece exists is the file name stripped off to form
 					// the argument text. With a single piece this branch is skipped and the launch
-					// uses whatever argument value is already held.
+					// gets the empty argument text set at the start of the loop.
 					if(WinAutomation.Actions.Runtime.Conditionals.Conditionals.If(_Variables["applicationwithargument"].GetProperty("Count"),new NumericVariant(1),2,false))
 					{
 						if(JobStopRequestReceived) throw new JobStoppedAbruptlyException();
