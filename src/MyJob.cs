@@ -225,8 +225,8 @@ namespace WinAutomation.Actions.Runtime
 					catch (ActionException tempIgnoreActionError2) 
 					{ 
 						if(JobStopRequestReceived) throw new JobStoppedAbruptlyException();
-						// The cases only leave the switch; an ActionException with any other ID is
-						// caught here as well, so it is not passed on either.
+						// The listed IDs are ignored and the loop goes on; an ActionException with
+						// any other ID is passed on and fails the job.
 						switch (tempIgnoreActionError2.ID)
 						{
 							case 626:
@@ -245,6 +245,8 @@ namespace WinAutomation.Actions.Runtime
 							{	
 								break;
 							}
+							default:
+								throw;
 						}
 					}
 					if(JobStopRequestReceived) throw new JobStoppedAbruptlyException();
