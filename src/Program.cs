@@ -46,9 +46,9 @@ namespace WinAutomation.Actions.Runtime
 	    {
 			foreach(Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				// The simple name is the text before the first comma of the full assembly name. A
-				// name without a comma makes IndexOf return -1, and Substring then throws.
-				if(args.Name.Substring(0, args.Name.IndexOf(",")) == assembly.GetName().Name)
+				// The simple name is the text before the first comma of the full assembly name, or
+				// the whole name when it has no comma.
+				if(args.Name.Split(',')[0] == assembly.GetName().Name)
 					return assembly;
 			}
 			return null;
@@ -62,11 +62,13 @@ namespace WinAutomation.Actions.Runtime
 			{
 				try
 				{
-					Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource);
-					stream.Position = 0;
-					byte[] dep =  new byte[stream.Length];
-					stream.Read(dep,0,dep.Length);
-					Assembly.Load(dep);
+					using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource))
+					{
+						stream.Position = 0;
+						byte[] dep =  new byte[stream.Length];
+						stream.Read(dep,0,dep.Length);
+						Assembly.Load(dep);
+					}
 				}
 				catch(System.BadImageFormatException){}
 			}
