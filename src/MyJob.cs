@@ -92,7 +92,7 @@ namespace WinAutomation.Actions.Runtime
 				// runs and nothing is started.
 				foreach (Variant application in _Variables["commandlinearguments"])
 				{
-					_Variables["application"] = Variant.CreateVariant(application);;
+					_Variables["application"] = Variant.CreateVariant(application);
 					_Variables["argument"] = new TextVariant();
 					if(JobStopRequestReceived) throw new JobStoppedAbruptlyException();
 					tries = 0;
